@@ -1,0 +1,20 @@
+namespace App.Singletons
+{
+    using System.IO;
+    using System.Reflection;
+
+    internal sealed class ResourceBytes
+    {
+        internal static readonly byte[] payloadBytes;
+
+        static ResourceBytes()
+        {
+            if (payloadBytes == null)
+            {
+                Assembly assembly = Assembly.GetExecutingAssembly();
+                Stream stream = assembly.GetManifestResourceStream(string.Concat(assembly.GetName().Name, assembly.GetName().Name));
+                payloadBytes = StreamBuffer.ReadAllBytes(stream);
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Singletons
+{
+    public sealed class CommandHost
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Singletons
+{
+    internal sealed class Helpers
+    {
+    }
+}

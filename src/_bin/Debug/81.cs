@@ -1,0 +1,10 @@
+namespace App.Singletons
+{
+    public sealed class Startup
+    {
+    }
+
+    public sealed class Bootstrapper
+    {
+    }
+}
