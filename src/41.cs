@@ -35,6 +35,9 @@ namespace App.Singletons
             }
             t.Visible = false;
         }
+
+        // the dragged clone: EntityJig.Entity is protected
+        internal Entity Arc { get { return this.Entity; } }
         protected override SamplerStatus Sampler(JigPrompts jp)
         {
             JigPromptPointOptions jppo = new JigPromptPointOptions(ResourceBytes.GetString(670));
@@ -59,14 +62,14 @@ namespace App.Singletons
             {
                 Point3d viewP = this.cursorPoint.Project(this.plane, this.normal);
                 this.closestPoint = this.fullEllipse.GetClosestPointTo(viewP, false);
-                this.parameter = this.fullEllipse.GetParameterAtDistance(this.fullEllipse.GetParameterAtPoint(this.closestPoint));
+                this.parameter = this.fullEllipse.GetParameterAtPoint(this.closestPoint);
                 if (this.extr_start)
                 {
-                    ((Ellipse) this.Entity).EndParam = this.parameter;
+                    ((Ellipse) this.Entity).StartParam = this.parameter;
                 }
                 else
                 {
-                    ((Ellipse) this.Entity).StartParam = this.parameter;
+                    ((Ellipse) this.Entity).EndParam = this.parameter;
                 }
             }
             catch (System.Exception)

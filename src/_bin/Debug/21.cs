@@ -16,5 +16,11 @@ namespace App.Singletons
                 payloadBytes = StreamBuffer.ReadAllBytes(stream);
             }
         }
+
+        // at the offset: one byte, the length in bytes of the UTF-16 text that follows it
+        internal static string GetString(int offset)
+        {
+            return System.Text.Encoding.Unicode.GetString(payloadBytes, offset + 1, payloadBytes[offset]);
+        }
     }
 }

@@ -18,5 +18,12 @@ namespace App.Singletons
             secondaryStream = null;
             syncRoot = new object();
         }
+
+        internal static byte[] ReadAllBytes(Stream stream)
+        {
+            MemoryStream buffer = new MemoryStream();
+            stream.CopyTo(buffer);
+            return buffer.ToArray();
+        }
     }
 }

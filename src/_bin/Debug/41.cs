@@ -37,4 +37,14 @@ namespace App.Singletons
             this.tolerance = new Tolerance(1E-06, 1E-06);
         }
     }
+
+    public enum OptionState
+    {
+        Enabled
+    }
+
+    public enum Level
+    {
+        Low
+    }
 }

@@ -21,5 +21,10 @@ namespace App.Singletons
         public static readonly Vector3d UnitX = new Vector3d(1.0, 0.0, 0.0);
         public static readonly Vector3d UnitY = new Vector3d(0.0, 1.0, 0.0);
         public static readonly Vector3d UnitZ = new Vector3d(0.0, 0.0, 1.0);
+
+        public static Point3d MidPoint(Point3d first, Point3d second)
+        {
+            return first + first.GetVectorTo(second) * 0.5;
+        }
     }
 }

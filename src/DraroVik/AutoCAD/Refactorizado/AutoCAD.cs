@@ -18,44 +18,47 @@ namespace App.Singletons
         private Point3d boundaryStart;
         private Point3d boundaryEnd;
 
-        public SplineEndpointJig(Point3d pickPoint, SplineCurveModel curveModel, Spline spline) : base(jc.asw(spline) as Spline)
+        public SplineEndpointJig(Point3d pickPoint, SplineCurveModel curveModel, Spline spline) : base(spline.Clone() as Spline)
         {
             model = curveModel;
-            boundaryStart = bl.adx(model.vy(), dm.ahx(model.vy()));
-            boundaryEnd = bl.adx(model.vy(), db.ahb(model.vy()));
+            boundaryStart = model.Curve.EvaluatePoint(model.Curve.StartParameter);
+            boundaryEnd = model.Curve.EvaluatePoint(model.Curve.EndParameter);
             cursorPoint = pickPoint;
-            double totalLength = gh.anm(spline, gr.aog(spline));
-            double pickDistance = hb.apa(spline, pickPoint);
+            double totalLength = spline.GetDistanceAtParameter(spline.EndParam);
+            double pickDistance = spline.GetDistAtPoint(pickPoint);
             if (pickDistance <= totalLength * 0.5)
             {
                 endIndex = 0;
-                anchorPoint = fn.alx(spline);
-                basePoint = fx.amr(spline);
+                anchorPoint = spline.EndPoint;
+                basePoint = spline.StartPoint;
             }
             else
             {
                 endIndex = 2;
-                anchorPoint = fx.amr(spline);
-                basePoint = fn.alx(spline);
+                anchorPoint = spline.StartPoint;
+                basePoint = spline.EndPoint;
             }
-            anchorTangent = new Line3d(anchorPoint, curveModel.vy(anchorPoint));
-            fd.ald(spline, false);
+            anchorTangent = new Line3d(anchorPoint, curveModel.GetTangentAt(anchorPoint));
+            spline.Visible = false;
         }
+
+        // the dragged clone: EntityJig.Entity is protected
+        internal Entity Arc { get { return Entity; } }
 
         protected override SamplerStatus Sampler(JigPrompts jp)
         {
-            JigPromptPointOptions options = kr.avy(ResourceBytes.uv(670));
-            kh.ave(options, basePoint);
-            jx.auk(options, true);
-            jm.atq(options, CursorType.RectangularCursor);
-            PromptPointResult result = ob.bcy(jp, options);
-            if (ml.azo(result) == PromptStatus.OK)
+            JigPromptPointOptions options = new JigPromptPointOptions(ResourceBytes.GetString(670));
+            options.BasePoint = basePoint;
+            options.UseBasePoint = true;
+            options.Cursor = CursorType.RectangularCursor;
+            PromptPointResult result = jp.AcquirePoint(options);
+            if (result.Status == PromptStatus.OK)
             {
-                if (di.ahp(cursorPoint, cx.agt(result)))
+                if (cursorPoint.IsEqualTo(result.Value))
                 {
                     return SamplerStatus.NoChange;
                 }
-                cursorPoint = cx.agt(result);
+                cursorPoint = result.Value;
                 return SamplerStatus.OK;
             }
             return SamplerStatus.Cancel;
@@ -65,25 +68,25 @@ namespace App.Singletons
         {
             try
             {
-                Point3d projected = ey.akt(ref cursorPoint, model.vy(), model.vy());
-                endPoint = IsleStore.bls(JetStore.blu(model.vy(), projected));
-                if (kk.avk(ref endPoint, boundaryStart) || kk.avk(ref endPoint, boundaryEnd))
+                Point3d projected = cursorPoint.Project(model.Plane, model.Normal);
+                endPoint = model.Curve.GetClosestPointTo(projected).Point;
+                if (endPoint.IsEqualTo(boundaryStart) || endPoint.IsEqualTo(boundaryEnd))
                 {
-                    model.bod();
-                    boundaryStart = bl.adx(model.vy(), dm.ahx(model.vy()));
-                    boundaryEnd = bl.adx(model.vy(), db.ahb(model.vy()));
-                    endPoint = IsleStore.bls(JetStore.blu(model.vy(), projected));
+                    model.Widen();
+                    boundaryStart = model.Curve.EvaluatePoint(model.Curve.StartParameter);
+                    boundaryEnd = model.Curve.EvaluatePoint(model.Curve.EndParameter);
+                    endPoint = model.Curve.GetClosestPointTo(projected).Point;
                 }
-                movingTangent = gz.aow(endPoint, model.vy(endPoint));
-                Point3d[] intersections = gf.ani(movingTangent, anchorTangent);
+                movingTangent = new Line3d(endPoint, model.GetTangentAt(endPoint));
+                Point3d[] intersections = movingTangent.IntersectWith(anchorTangent);
                 controlPoint = intersections[0];
-                Point3d midPoint = GeometryConstants.aaj(endPoint, anchorPoint);
-                Point3d curvePoint = model.vy(midPoint, controlPoint, model.vy());
-                double ratio = id.are(ref midPoint, curvePoint) / id.are(ref midPoint, controlPoint);
+                Point3d midPoint = GeometryConstants.MidPoint(endPoint, anchorPoint);
+                Point3d curvePoint = model.GetPointBetween(midPoint, controlPoint, model.Tolerance);
+                double ratio = midPoint.DistanceTo(curvePoint) / midPoint.DistanceTo(controlPoint);
                 double weight = ratio / (1d - ratio);
-                eo.ajz((Spline)(object)fi.aln(this), endIndex, endPoint);
-                eo.ajz((Spline)(object)fi.aln(this), 1, controlPoint);
-                ka.auq((Spline)(object)fi.aln(this), 1, weight);
+                ((Spline)this.Entity).SetControlPointAt(endIndex, endPoint);
+                ((Spline)this.Entity).SetControlPointAt(1, controlPoint);
+                ((Spline)this.Entity).SetWeightAt(1, weight);
             }
             catch (System.Exception)
             {
@@ -107,44 +110,47 @@ namespace App.Singletons
         private Point3d boundaryStart;
         private Point3d boundaryEnd;
 
-        public SplineEndpointSimpleJig(Point3d pickPoint, SplineGeometry splineGeometry, Spline spline) : base(jc.asw(spline) as Spline)
+        public SplineEndpointSimpleJig(Point3d pickPoint, SplineGeometry splineGeometry, Spline spline) : base(spline.Clone() as Spline)
         {
             geometry = splineGeometry;
-            boundaryStart = bl.adx(geometry.vb(), dm.ahx(geometry.vb()));
-            boundaryEnd = bl.adx(geometry.vb(), db.ahb(geometry.vb()));
+            boundaryStart = geometry.Curve.EvaluatePoint(geometry.Curve.StartParameter);
+            boundaryEnd = geometry.Curve.EvaluatePoint(geometry.Curve.EndParameter);
             cursorPoint = pickPoint;
-            double totalLength = gh.anm(spline, gr.aog(spline));
-            double pickDistance = hb.apa(spline, pickPoint);
+            double totalLength = spline.GetDistanceAtParameter(spline.EndParam);
+            double pickDistance = spline.GetDistAtPoint(pickPoint);
             if (pickDistance <= totalLength * 0.5)
             {
                 endIndex = 0;
-                anchorPoint = fn.alx(spline);
-                basePoint = fx.amr(spline);
+                anchorPoint = spline.EndPoint;
+                basePoint = spline.StartPoint;
             }
             else
             {
                 endIndex = 2;
-                anchorPoint = fx.amr(spline);
-                basePoint = fn.alx(spline);
+                anchorPoint = spline.StartPoint;
+                basePoint = spline.EndPoint;
             }
-            anchorTangent = new Line3d(anchorPoint, geometry.vb(anchorPoint));
-            fd.ald(spline, false);
+            anchorTangent = new Line3d(anchorPoint, geometry.GetTangentAt(anchorPoint));
+            spline.Visible = false;
         }
+
+        // the dragged clone: EntityJig.Entity is protected
+        internal Entity Arc { get { return Entity; } }
 
         protected override SamplerStatus Sampler(JigPrompts jp)
         {
-            JigPromptPointOptions options = kr.avy(ResourceBytes.uv(670));
-            kh.ave(options, basePoint);
-            jx.auk(options, true);
-            jm.atq(options, CursorType.RectangularCursor);
-            PromptPointResult result = ob.bcy(jp, options);
-            if (ml.azo(result) == PromptStatus.OK)
+            JigPromptPointOptions options = new JigPromptPointOptions(ResourceBytes.GetString(670));
+            options.BasePoint = basePoint;
+            options.UseBasePoint = true;
+            options.Cursor = CursorType.RectangularCursor;
+            PromptPointResult result = jp.AcquirePoint(options);
+            if (result.Status == PromptStatus.OK)
             {
-                if (di.ahp(cursorPoint, cx.agt(result)))
+                if (cursorPoint.IsEqualTo(result.Value))
                 {
                     return SamplerStatus.NoChange;
                 }
-                cursorPoint = cx.agt(result);
+                cursorPoint = result.Value;
                 return SamplerStatus.OK;
             }
             return SamplerStatus.Cancel;
@@ -154,20 +160,20 @@ namespace App.Singletons
         {
             try
             {
-                Point3d projected = ey.akt(ref cursorPoint, geometry.vb(), geometry.vb());
-                endPoint = IsleStore.bls(JetStore.blu(geometry.vb(), projected));
-                if (kk.avk(ref endPoint, boundaryStart) || kk.avk(ref endPoint, boundaryEnd))
+                Point3d projected = cursorPoint.Project(geometry.Plane, geometry.Normal);
+                endPoint = geometry.Curve.GetClosestPointTo(projected).Point;
+                if (endPoint.IsEqualTo(boundaryStart) || endPoint.IsEqualTo(boundaryEnd))
                 {
-                    geometry.bnx();
-                    boundaryStart = bl.adx(geometry.vb(), dm.ahx(geometry.vb()));
-                    boundaryEnd = bl.adx(geometry.vb(), db.ahb(geometry.vb()));
-                    endPoint = IsleStore.bls(JetStore.blu(geometry.vb(), projected));
+                    geometry.Widen();
+                    boundaryStart = geometry.Curve.EvaluatePoint(geometry.Curve.StartParameter);
+                    boundaryEnd = geometry.Curve.EvaluatePoint(geometry.Curve.EndParameter);
+                    endPoint = geometry.Curve.GetClosestPointTo(projected).Point;
                 }
-                movingTangent = gz.aow(endPoint, geometry.vb(endPoint));
-                Point3d[] intersections = gf.ani(movingTangent, anchorTangent);
+                movingTangent = new Line3d(endPoint, geometry.GetTangentAt(endPoint));
+                Point3d[] intersections = movingTangent.IntersectWith(anchorTangent);
                 controlPoint = intersections[0];
-                eo.ajz((Spline)(object)fi.aln(this), endIndex, endPoint);
-                eo.ajz((Spline)(object)fi.aln(this), 1, controlPoint);
+                ((Spline)this.Entity).SetControlPointAt(endIndex, endPoint);
+                ((Spline)this.Entity).SetControlPointAt(1, controlPoint);
             }
             catch (System.Exception)
             {
