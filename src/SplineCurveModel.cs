@@ -34,21 +34,21 @@ namespace App.Singletons
             return point.DistanceTo(from) + point.DistanceTo(to) <= along.Length + tolerance.EqualPoint ? point : this.PointAt(q0 / q);
         }
 
-        // Each call reaches as far again past both ends. On a hyperbola (weight over 1) the sum of the weights,
-        // 1 - 2 (1 - w) t (1 - t), is nought at t = 1/2 -+ reach, and the piece stays on the arc's branch between.
         public void Widen()
         {
-            double reach = this.weight > 1.0 ? Math.Sqrt(0.25 + 0.5 / (this.weight - 1.0)) : double.PositiveInfinity;
-            double step = this.end - this.start;
-            this.start = Math.Max(this.start - step, (this.start + 0.5 - reach) / 2.0);
-            this.end = Math.Min(this.end + step, (this.end + 0.5 + reach) / 2.0);
-            this.curve = Piece(this.firstPoint, this.secondPoint, this.thirdPoint, this.weight, this.start, this.end);
+            this.curve = Widen(this.firstPoint, this.secondPoint, this.thirdPoint, this.weight, ref this.start, ref this.end);
         }
 
-        // The arc's piece of conic from start to end, as one rational quadratic: its control points and weights
-        // are the blossoms at (start, start), (start, end) and (end, end).
-        internal static NurbCurve3d Piece(Point3d first, Point3d second, Point3d third, double weight, double start, double end)
+        // The piece of conic from start to end reaches as far again past both ends. On a hyperbola (weight over 1) the
+        // sum of the weights, 1 - 2 (1 - w) t (1 - t), is nought at t = 1/2 -+ reach: the piece stays on the arc's branch
+        // between. It is one rational quadratic, whose control points and weights are the blossoms at (start, start),
+        // (start, end) and (end, end).
+        internal static NurbCurve3d Widen(Point3d first, Point3d second, Point3d third, double weight, ref double start, ref double end)
         {
+            double reach = weight > 1.0 ? Math.Sqrt(0.25 + 0.5 / (weight - 1.0)) : double.PositiveInfinity;
+            double step = end - start;
+            start = Math.Max(start - step, (start + 0.5 - reach) / 2.0);
+            end = Math.Min(end + step, (end + 0.5 + reach) / 2.0);
             Point3dCollection points = new Point3dCollection();
             DoubleCollection weights = new DoubleCollection();
             foreach (double[] uv in new[] { new[] { start, start }, new[] { start, end }, new[] { end, end } })

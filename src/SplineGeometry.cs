@@ -21,10 +21,7 @@ namespace App.Singletons
         // each call reaches as far again past both ends
         public void Widen()
         {
-            double step = this.end - this.start;
-            this.start -= step;
-            this.end += step;
-            this.curve = SplineCurveModel.Piece(this.firstPoint, this.secondPoint, this.thirdPoint, 1.0, this.start, this.end);
+            this.curve = SplineCurveModel.Widen(this.firstPoint, this.secondPoint, this.thirdPoint, 1.0, ref this.start, ref this.end);
         }
 
         private void ComputeGeometry()
