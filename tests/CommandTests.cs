@@ -46,6 +46,8 @@ namespace App.Singletons.Tests
             Assert.True(start.Y < 0.0);
             Assert.Equal(0.0, start.GetVectorTo(P(4, -2)).DotProduct(tangent), 6);
             AssertNear(P(0, 2), ellipse.EndPoint, 1E-4);
+            Ellipse moved = (Ellipse)this.Run("UCS 10,0 ELIPSE 0,0 4,0 0.5 0 1.5708 ALARGACONICA 4,0.1 4,-2").Single();
+            AssertNear(P(start.X + 10.0, start.Y), moved.StartPoint);
         }
 
         [Fact]

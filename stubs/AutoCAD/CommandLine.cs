@@ -1,5 +1,5 @@
 // Stand-in for AutoCAD's command line (AutoCAD can't be had here). Started with the plug-in's assembly, it reads lines:
-// a command, the plug-in's or its own ELIPSE, then the answers to its prompts. After each command it prints the drawing.
+// a command, the plug-in's or its own ELIPSE or UCS, then the answers to its prompts. After each command it prints the drawing.
 namespace Autodesk.AutoCAD.ApplicationServices
 {
     using System;
@@ -33,6 +33,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
                 if (name == "ELIPSE")
                 {
                     AddEllipse(document);
+                }
+                else if (name == "UCS")
+                {
+                    Point3d origin = document.Editor.GetPoint("New origin: ").Value.TransformBy(document.Editor.CurrentUserCoordinateSystem);
+                    document.Editor.CurrentUserCoordinateSystem = new Matrix3d(new[] { 1, 0, 0, origin.X, 0, 1, 0, origin.Y, 0, 0, 1, origin.Z, 0, 0, 0, 1 });
                 }
                 else if (commands.TryGetValue(name, out MethodInfo command))
                 {

@@ -120,12 +120,12 @@ namespace Autodesk.AutoCAD.EditorInput
             return new PromptDoubleResult(numbers != null && numbers.Length == 1 ? numbers[0] : (double?)null);
         }
 
-        // the typed point picks the nearest curve of the drawing
+        // the typed point picks the nearest curve of the drawing; the picked point stays in the current UCS
         public PromptEntityResult GetEntity(string message)
         {
-            Point3d? point = this.ReadWorldPoint(message);
+            Point3d? typed = this.ReadPoint(message), point = typed?.TransformBy(this.CurrentUserCoordinateSystem);
             Curve nearest = point.HasValue ? this.database.ModelSpace.Select(id => id.Target).OfType<Curve>().OrderBy(c => c.GetClosestPointTo(point.Value, false).DistanceTo(point.Value)).FirstOrDefault() : null;
-            return new PromptEntityResult(nearest, point.GetValueOrDefault());
+            return new PromptEntityResult(nearest, typed.GetValueOrDefault());
         }
 
         // the sampler gets one typed point; where it takes it, the jig updates or draws, and the point is the click

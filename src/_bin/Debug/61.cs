@@ -60,7 +60,7 @@ namespace App.Singletons
                 {
                     return;
                 }
-                Point3d point = arc.GetClosestPointTo(picked.PickedPoint, false);
+                Point3d point = arc.GetClosestPointTo(TransformPoint(picked.PickedPoint), false);
                 EntityJig jig = arc is Ellipse ? new EllipseJig(point, (Ellipse)arc)
                     : spline.NurbsData.Rational ? new SplineEndpointJig(point, new SplineCurveModel(spline), spline)
                     : (EntityJig)new SplineEndpointSimpleJig(point, new SplineGeometry(spline), spline);
