@@ -58,11 +58,11 @@ namespace App.Singletons
                 this.l1.EndPoint = this.pt1;
                 this.l2.EndPoint = this.pt1;
 
-			    bool flag = draw.Geometry.Draw(this.sp);
+			    draw.Geometry.Draw(this.sp);
 			
-			    bool flag2 = draw.Geometry.Draw(this.l1);
+			    draw.Geometry.Draw(this.l1);
 			    
-			    bool flag3 = draw.Geometry.Draw(this.l2);
+			    draw.Geometry.Draw(this.l2);
             }
             catch (System.Exception)
             {
