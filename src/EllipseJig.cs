@@ -20,7 +20,7 @@ namespace App.Singletons
             this.cursorPoint = point;
             this.plane = new Plane(t.Center, t.Normal);
             this.normal = t.Normal;
-            this.fullEllipse = new Ellipse(t.Center, t.Normal, t.MajorAxis, t.RadiusRatio, 0.0, 6.283185307179586);
+            this.fullEllipse = new Ellipse(t.Center, t.Normal, t.MajorAxis, t.RadiusRatio, 0.0, GeometryConstants.TwoPi);
             double start = t.GetDistAtPoint(point);
             double totalLength = t.GetDistanceAtParameter(t.EndParam);
             if (start <= (totalLength * 0.5))
