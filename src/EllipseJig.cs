@@ -21,9 +21,9 @@ namespace App.Singletons
             this.plane = new Plane(t.Center, t.Normal);
             this.normal = t.Normal;
             this.fullEllipse = new Ellipse(t.Center, t.Normal, t.MajorAxis, t.RadiusRatio, 0.0, GeometryConstants.TwoPi);
-            double start = t.GetDistAtPoint(point);
+            double pickDistance = t.GetDistAtPoint(point);
             double totalLength = t.GetDistanceAtParameter(t.EndParam);
-            if (start <= (totalLength * 0.5))
+            if (pickDistance <= (totalLength * 0.5))
             {
                 this.extr_start = true;
                 this.basePoint = t.StartPoint;

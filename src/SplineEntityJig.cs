@@ -7,13 +7,13 @@ namespace App.Singletons
 
     internal sealed class SplineEntityJig : EntityJig
     {
-		private Point3d c, pt2, pt3, tmppt;
+		private Point3d pt1, pt2, pt3, tmppt;
 		private Vector3d vno;
 		private Plane pl;
 
-        public SplineEntityJig(Point3d center, Point3d pt2, Point3d pt3, Spline s) : base(s)
+        public SplineEntityJig(Point3d pt1, Point3d pt2, Point3d pt3, Spline s) : base(s)
         {
-            this.c = center;
+            this.pt1 = pt1;
             this.pt2 = pt2;
             this.pt3 = pt3;
 
@@ -46,7 +46,7 @@ namespace App.Singletons
 			this.pt2 = this.tmppt.Project(this.pl, this.vno);
 
             double tension = ((Spline) this.Entity).GetWeightAt(1);
-            Point3d pcenter = GeometryConstants.MidPoint(this.c, this.pt3);
+            Point3d pcenter = GeometryConstants.MidPoint(this.pt1, this.pt3);
             Vector3d per = pcenter.GetVectorTo(this.pt2);
             this.pt2 = pcenter + per.MultiplyBy((1.0 + tension) / tension);
 
