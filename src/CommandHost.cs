@@ -63,7 +63,7 @@ namespace App.Singletons
                 Point3d point = arc.GetClosestPointTo(TransformPoint(picked.PickedPoint), false);
                 EntityJig jig = arc is Ellipse ? new EllipseJig(point, (Ellipse)arc)
                     : spline.NurbsData.Rational ? new SplineEndpointJig(point, new SplineCurveModel(spline), spline)
-                    : (EntityJig)new SplineEndpointSimpleJig(point, new SplineGeometry(spline), spline);
+                    : new SplineEndpointSimpleJig(point, new SplineGeometry(spline), spline);
                 if (editor.Drag(jig).Status == PromptStatus.OK)
                 {
                     scope.Add(jig is EllipseJig ? ((EllipseJig)jig).Arc : jig is SplineEndpointJig ? ((SplineEndpointJig)jig).Arc : ((SplineEndpointSimpleJig)jig).Arc);
